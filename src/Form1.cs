@@ -74,7 +74,7 @@ namespace rasp
 			
 			DataSet favo = new DataSet();
 			
-			string path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			string path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			if (!File.Exists(path + "\\favorites.xml"))
 			{
 				favo.Tables.Add("favorites");
@@ -150,8 +150,8 @@ namespace rasp
 			label1.Text = marshrut;
 			DateTime day_today = DateTime.Today;
 			DateTime date = day_today.AddDays(day);
-			string data = date.GetDateTimeFormats()[1];
-			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			string data = date.ToString("dd.MM.yyyy");
+			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			if (!day.Equals(120))
 			{
 				this.Text = "Rasp - " + data;
@@ -190,7 +190,7 @@ namespace rasp
 			{
 					if (!filePaths[i].Contains("Общее") && !filePaths[i].Contains("ОБЩЕЕ"))
 					{
-						if (DateTime.ParseExact(filePaths[i].Replace(path+ "\\" + marshrut + "\\", "").Replace(".xml",""),"dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture) < DateTime.Now.Date)
+						if (DateTime.ParseExact(Path.GetFileNameWithoutExtension(filePaths[i]),"dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture) < DateTime.Now.Date)
 						{
 							File.Delete(filePaths[i]);
 						}
@@ -356,7 +356,7 @@ namespace rasp
 
 		private static string EncryptIt(string s)
 		{
-			byte[] key = Encoding.UTF8.GetBytes("ENCRYPTION_KEY");
+			byte[] key = Encoding.UTF8.GetBytes("ENCRYPTION_KEY_012345678");
 			byte[] IV = Encoding.UTF8.GetBytes("ENC_IV");
 			byte[] data = Encoding.UTF8.GetBytes(s);
 			byte[] result = new Byte[0];
@@ -528,7 +528,7 @@ namespace rasp
 			dataView.Sort = "T_otpr";
 			ds.Tables.Remove("poezda");
 			ds.Tables.Add(dataView.ToTable());
-			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			if (!Directory.Exists(path + "\\" + marshrut)) // test exists marshrut
 			{
 				Directory.CreateDirectory(path + "\\" + marshrut);
@@ -581,7 +581,7 @@ namespace rasp
             //FULL DOWN
             DataSet data = new DataSet();
 			DataView view = new DataView();
-			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			// Begin OFF
 			
 			touchList1.SelectedIndexChanged -= new SelectedIndexChangedEventHandler(touchList1_SelectedIndexChanged);
@@ -608,7 +608,7 @@ namespace rasp
 			for (int day_count = 0; day_count <= 6; day_count++)
 			{
 				data.Reset();
-                if (!update(DateTime.Today.AddDays(day_count).GetDateTimeFormats()[1]))
+                if (!update(DateTime.Today.AddDays(day_count).ToString("dd.MM.yyyy")))
                     break;
 				data.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
 				response.Close();
@@ -623,10 +623,10 @@ namespace rasp
 					{
 						Directory.CreateDirectory(path + "\\" + marshrut);
 					}
-					data.WriteXml(path + "\\" + marshrut + "\\" + DateTime.Today.AddDays(day_count).GetDateTimeFormats()[1] + ".xml");
+					data.WriteXml(path + "\\" + marshrut + "\\" + DateTime.Today.AddDays(day_count).ToString("dd.MM.yyyy") + ".xml");
 					if (day_count == 0)
 					{
-						this.Text = "Rasp - " + DateTime.Today.GetDateTimeFormats()[1];
+						this.Text = "Rasp - " + DateTime.Today.ToString("dd.MM.yyyy");
 						ds = data.Copy();
 					}				
 				}
@@ -640,7 +640,7 @@ namespace rasp
 				for (int day_count = 0; day_count <= 6; day_count++)
 				{
 					data.Reset();
-					if (!update(DateTime.Today.AddDays(day_count).GetDateTimeFormats()[1]))
+					if (!update(DateTime.Today.AddDays(day_count).ToString("dd.MM.yyyy")))
 						break;
 					data.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
 					response.Close();
@@ -654,7 +654,7 @@ namespace rasp
 						{
 							Directory.CreateDirectory(path + "\\" + marshrut);
 						}
-						data.WriteXml(path + "\\" + marshrut + "\\" + DateTime.Today.AddDays(day_count).GetDateTimeFormats()[1] + ".xml");
+						data.WriteXml(path + "\\" + marshrut + "\\" + DateTime.Today.AddDays(day_count).ToString("dd.MM.yyyy") + ".xml");
 					}
 					progressBar1.Value += base_progress;
 				}
@@ -696,7 +696,7 @@ namespace rasp
 			menuItem1.Enabled = false;
 			menuItem2.Text = "Назад";
 			touchList1.NoDataText = "Нет данных!!";
-			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			DataSet favo = new DataSet();
 			favo.ReadXml(path + @"\favorites.xml");
 			touchList1.ReloadData(AnimationDirection.Left, favo.Tables["favorites"]);
