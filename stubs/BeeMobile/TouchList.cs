@@ -58,6 +58,14 @@ namespace BeeMobile
 		internal DataRow Data;
 		internal TouchList List;
 
+		/// <summary>The text of the column the item style displays (the name matched with case), or null.</summary>
+		internal string TextOf(ItemStyleText item)
+		{
+			if (Data == null || !Data.Table.Columns.Contains(item.DisplayMember) || Data.Table.Columns[item.DisplayMember].ColumnName != item.DisplayMember)
+				return null;
+			return Data[item.DisplayMember].ToString();
+		}
+
 		/// <summary>The item of the row's style with that name, holding the bound column's text.</summary>
 		public Dictionary<string, RowItem> Items
 		{
@@ -65,8 +73,8 @@ namespace BeeMobile
 			{
 				Dictionary<string, RowItem> items = new Dictionary<string, RowItem>();
 				foreach (ItemStyleText style in List.RowStyles[NormalRowStyle].ItemStyles)
-					if (Data.Table.Columns.Contains(style.DisplayMember))
-						items[style.Name] = new RowItemText { Text = Data[style.DisplayMember].ToString() };
+					if (TextOf(style) != null)
+						items[style.Name] = new RowItemText { Text = TextOf(style) };
 				return items;
 			}
 		}
@@ -161,7 +169,7 @@ namespace BeeMobile
 			int line = 0, spans = 0;
 			foreach (ItemStyleText item in StyleOf(index).ItemStyles)
 			{
-				if (Rows[index].Data == null || !Rows[index].Data.Table.Columns.Contains(item.DisplayMember))
+				if (Rows[index].TextOf(item) == null)
 					continue;
 				if (item.Alignment == (Alignment.Left | Alignment.Right))
 					spans += item.Font.Height;
@@ -211,13 +219,13 @@ namespace BeeMobile
 						e.Graphics.FillRectangle(cursor, bounds);
 				int y = bounds.Bottom - 2;
 				foreach (ItemStyleText item in StyleOf(i).ItemStyles)
-					if (item.Alignment == (Alignment.Left | Alignment.Right) && Rows[i].Data.Table.Columns.Contains(item.DisplayMember))
+					if (item.Alignment == (Alignment.Left | Alignment.Right) && Rows[i].TextOf(item) != null)
 						y -= item.Font.Height;
 				foreach (ItemStyleText item in StyleOf(i).ItemStyles)
 				{
-					if (!Rows[i].Data.Table.Columns.Contains(item.DisplayMember))
+					string text = Rows[i].TextOf(item);
+					if (text == null)
 						continue;
-					string text = Rows[i].Data[item.DisplayMember].ToString();
 					if (item.Alignment == (Alignment.Left | Alignment.Right))
 					{
 						TextRenderer.DrawText(e.Graphics, text, item.Font, new Rectangle(2, y, Width - 4, item.Font.Height), item.ForeColor, TextFormatFlags.EndEllipsis);
