@@ -78,14 +78,14 @@ public class Form1Tests : IDisposable
 	int Settings(Action<Form> steps)
 	{
 		int messages = 0;
-		bool started = false;
+		Form2 shown = null;
 		Timer dialog = new Timer { Interval = 50 }, boxes = new Timer { Interval = 50 };
 		dialog.Tick += (s, e) =>
 		{
 			Form2 open = Application.OpenForms.OfType<Form2>().FirstOrDefault();
-			if (open != null && !started)
+			if (open != null && shown == null)
 			{
-				started = true;
+				shown = open;
 				steps(open);
 			}
 		};
@@ -102,7 +102,8 @@ public class Form1Tests : IDisposable
 		Click(form, "menuItem3");
 		dialog.Dispose();
 		boxes.Dispose();
-		Assert.True(started);
+		Assert.NotNull(shown);
+		shown.Dispose();
 		return messages;
 	}
 
