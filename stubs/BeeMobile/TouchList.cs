@@ -61,9 +61,10 @@ namespace BeeMobile
 		/// <summary>The text of the column the item style displays (the name matched with case), or null.</summary>
 		internal string TextOf(ItemStyleText item)
 		{
-			if (Data == null || !Data.Table.Columns.Contains(item.DisplayMember) || Data.Table.Columns[item.DisplayMember].ColumnName != item.DisplayMember)
+			DataColumn column = Data == null ? null : Data.Table.Columns[item.DisplayMember];
+			if (column == null || column.ColumnName != item.DisplayMember)
 				return null;
-			return Data[item.DisplayMember].ToString();
+			return Data[column].ToString();
 		}
 
 		/// <summary>The item of the row's style with that name, holding the bound column's text.</summary>
@@ -73,8 +74,11 @@ namespace BeeMobile
 			{
 				Dictionary<string, RowItem> items = new Dictionary<string, RowItem>();
 				foreach (ItemStyleText style in List.RowStyles[NormalRowStyle].ItemStyles)
-					if (TextOf(style) != null)
-						items[style.Name] = new RowItemText { Text = TextOf(style) };
+				{
+					string text = TextOf(style);
+					if (text != null)
+						items[style.Name] = new RowItemText { Text = text };
+				}
 				return items;
 			}
 		}
