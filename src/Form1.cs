@@ -201,7 +201,7 @@ namespace rasp
 		}
 		private void my_load_table (bool first)
 		{
-			if (first)
+			if (first && ds.Tables.Count > 0)
             {
 
                 touchList1.DataSource = ds.Tables["poezda"];
@@ -510,7 +510,14 @@ namespace rasp
 			touchList1.NoDataText = "Загрузка данных...";
 			ds.Reset();
 			touchList1.ReloadData();
-			ds.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
+			try
+			{
+				ds.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
+			}
+			catch
+			{
+				ds.Reset();
+			}
 			response.Close();
 			if (ds.Tables.Count == 0)
 			{
@@ -549,11 +556,19 @@ namespace rasp
 				{
                     first = update(par);
 				}
-                if (!first)
-                    return;
 				DataSet dataSet = new DataSet();
-                dataSet.ReadXml(response.GetResponseStream());
-                response.Close();
+                if (first)
+                {
+                    try
+                    {
+                        dataSet.ReadXml(response.GetResponseStream());
+                    }
+                    catch
+                    {
+                        dataSet.Reset();
+                    }
+                    response.Close();
+                }
                 if (dataSet.Tables.Count > 0)
                 {
                     dataView.Table = dataSet.Tables["poezda"];
@@ -610,7 +625,14 @@ namespace rasp
 				data.Reset();
                 if (!update(DateTime.Today.AddDays(day_count).ToString("dd.MM.yyyy")))
                     break;
-				data.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
+				try
+				{
+					data.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
+				}
+				catch
+				{
+					data.Reset();
+				}
 				response.Close();
 				if (data.Tables.Count > 0)
 				{
@@ -642,7 +664,14 @@ namespace rasp
 					data.Reset();
 					if (!update(DateTime.Today.AddDays(day_count).ToString("dd.MM.yyyy")))
 						break;
-					data.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
+					try
+					{
+						data.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
+					}
+					catch
+					{
+						data.Reset();
+					}
 					response.Close();
 					if (data.Tables.Count > 0)
 					{

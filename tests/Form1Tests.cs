@@ -2,12 +2,17 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using BeeMobile;
 using Microsoft.Win32;
 using rasp;
 using Xunit;
+using Timer = System.Windows.Forms.Timer;
 
 public class Form1Tests : IDisposable
 {
@@ -36,8 +41,8 @@ public class Form1Tests : IDisposable
 		return DateTime.Today.AddDays(days).ToString("dd.MM.yyyy");
 	}
 
-	/// <summary>A cached timetable as a download saves it: trains "HH:mm|day|sp|n_poezda", each with its stops.</summary>
-	static void Cache(string marshrut, string name, params string[] trains)
+	/// <summary>A timetable as the server sends it: trains "HH:mm|day|sp|n_poezda", each with its stops.</summary>
+	static DataSet Timetable(string marshrut, params string[] trains)
 	{
 		DataSet ds = new DataSet();
 		DataTable poezda = ds.Tables.Add("poezda");
@@ -53,8 +58,21 @@ public class Form1Tests : IDisposable
 			stops.Rows.Add("A" + f[3], f[0]);
 			stops.Rows.Add("B" + f[3], f[0]);
 		}
+		return ds;
+	}
+
+	/// <summary>A cached timetable as a download saves it.</summary>
+	static void Cache(string marshrut, string name, params string[] trains)
+	{
 		Directory.CreateDirectory(Path.Combine(dir, marshrut));
-		ds.WriteXml(Path.Combine(dir, marshrut, name + ".xml"));
+		Timetable(marshrut, trains).WriteXml(Path.Combine(dir, marshrut, name + ".xml"));
+	}
+
+	static string Xml(DataSet ds)
+	{
+		StringWriter text = new StringWriter();
+		ds.WriteXml(text);
+		return text.ToString();
 	}
 
 	T Get<T>(object target, string name)
@@ -74,12 +92,80 @@ public class Form1Tests : IDisposable
 		return List.Rows.Select(row => ((RowItemText)row.Items[column]).Text).ToArray();
 	}
 
+	/// <summary>Runs the steps, closing each message box they show; counts them.</summary>
+	int Boxes(Action steps)
+	{
+		int messages = 0;
+		Timer boxes = new Timer { Interval = 50 };
+		boxes.Tick += (s, e) =>
+		{
+			foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => !(f is Form1) && !(f is Form2)).ToArray())
+			{
+				messages++;
+				open.Close();
+			}
+		};
+		boxes.Start();
+		try
+		{
+			steps();
+		}
+		finally
+		{
+			boxes.Dispose();
+		}
+		return messages;
+	}
+
+	/// <summary>Runs the steps with the program's requests answered in turn by the replies (null: an error
+	/// status) instead of by the server stand-in; counts the message boxes they show.</summary>
+	int Served(Action steps, params string[] replies)
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		HttpListener listener = new HttpListener();
+		listener.Prefixes.Add("http://+:" + port + "/");
+		listener.Start();
+		Thread serving = new Thread(() =>
+		{
+			try
+			{
+				foreach (string reply in replies)
+				{
+					HttpListenerResponse response = listener.GetContext().Response;
+					if (reply == null)
+						response.StatusCode = 500;
+					else
+					{
+						byte[] body = Encoding.UTF8.GetBytes(reply);
+						response.OutputStream.Write(body, 0, body.Length);
+					}
+					response.Close();
+				}
+			}
+			catch (Exception) { }
+		}) { IsBackground = true };
+		serving.Start();
+		IWebProxy proxy = WebRequest.DefaultWebProxy;
+		WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", port);
+		try
+		{
+			return Boxes(steps);
+		}
+		finally
+		{
+			WebRequest.DefaultWebProxy = proxy;
+			listener.Close();
+		}
+	}
+
 	/// <summary>Opens Настройка and runs the steps on the dialog while it is shown; counts the message boxes it closes.</summary>
 	int Settings(Action<Form> steps)
 	{
-		int messages = 0;
 		Form2 shown = null;
-		Timer dialog = new Timer { Interval = 50 }, boxes = new Timer { Interval = 50 };
+		Timer dialog = new Timer { Interval = 50 };
 		dialog.Tick += (s, e) =>
 		{
 			Form2 open = Application.OpenForms.OfType<Form2>().FirstOrDefault();
@@ -89,19 +175,9 @@ public class Form1Tests : IDisposable
 				steps(open);
 			}
 		};
-		boxes.Tick += (s, e) =>
-		{
-			foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => !(f is Form1) && !(f is Form2)).ToArray())
-			{
-				messages++;
-				open.Close();
-			}
-		};
 		dialog.Start();
-		boxes.Start();
-		Click(form, "menuItem3");
+		int messages = Boxes(() => Click(form, "menuItem3"));
 		dialog.Dispose();
-		boxes.Dispose();
 		Assert.NotNull(shown);
 		shown.Dispose();
 		return messages;
@@ -313,7 +389,32 @@ public class Form1Tests : IDisposable
 	}
 
 	[Fact]
-	public void DownloadOfUnknownRouteShowsDataErrorAndSavesNothing()
+	public void DownloadSelectedKeepsTheRouteWhenTheReturnRequestFails()
+	{
+		Signed(route);
+		form = new Form1();
+		form.Show();
+		Assert.Equal(1, Served(() => Click(form, "menuItem6"), Xml(Timetable(route, "00:00|ежедневно|0|1")), null));
+		Assert.Equal(route, Get<string>(form, "marshrut"));
+		Assert.False(Get<ProgressBar>(form, "progressBar1").Visible);
+		Assert.Equal(new[] { "00:00" }, Shown("T_otpr"));
+		List.SelectedIndex = 0;
+		Assert.Equal(new[] { "A1", "B1" }, Shown("st"));
+	}
+
+	[Fact]
+	public void DownloadWeekWithTheServerFailingKeepsTheWindowAndSavesNothing()
+	{
+		Signed(route);
+		form = new Form1();
+		Assert.Equal(2, Served(() => Click(form, "menuItem7"), "<poezda><T_otpr>", null, null));
+		Assert.Empty(List.Rows);
+		Assert.False(Directory.Exists(Path.Combine(dir, route)));
+		Assert.Equal(route, Get<string>(form, "marshrut"));
+	}
+
+	[Fact]
+	public void DownloadOfUnknownRouteOrUnreadableReplyShowsDataErrorAndSavesNothing()
 	{
 		Signed("Москва - Нигде");
 		form = new Form1();
@@ -321,5 +422,11 @@ public class Form1Tests : IDisposable
 		Assert.Equal("Ошибка данных", List.NoDataText);
 		Assert.Empty(List.Rows);
 		Assert.False(Directory.Exists(Path.Combine(dir, "Москва - Нигде")));
+		Signed(route);
+		form.Dispose();
+		form = new Form1();
+		Assert.Equal(0, Served(() => Click(form, "menuItem6"), "<poezda><T_otpr>"));
+		Assert.Equal("Ошибка данных", List.NoDataText);
+		Assert.False(Directory.Exists(Path.Combine(dir, route)));
 	}
 }
