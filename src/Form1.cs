@@ -510,15 +510,7 @@ namespace rasp
 			touchList1.NoDataText = "Загрузка данных...";
 			ds.Reset();
 			touchList1.ReloadData();
-			try
-			{
-				ds.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
-			}
-			catch
-			{
-				ds.Reset();
-			}
-			response.Close();
+			my_read_response(ds);
 			if (ds.Tables.Count == 0)
 			{
 				touchList1.NoDataText = "Ошибка данных";
@@ -558,17 +550,7 @@ namespace rasp
 				}
 				DataSet dataSet = new DataSet();
                 if (first)
-                {
-                    try
-                    {
-                        dataSet.ReadXml(response.GetResponseStream());
-                    }
-                    catch
-                    {
-                        dataSet.Reset();
-                    }
-                    response.Close();
-                }
+                    my_read_response(dataSet);
                 if (dataSet.Tables.Count > 0)
                 {
                     dataView.Table = dataSet.Tables["poezda"];
@@ -589,6 +571,20 @@ namespace rasp
 
 			}
 			my_load_table(true);
+		}
+
+		private void my_read_response(DataSet set)
+		{
+			// a reply that is not a data set leaves it empty
+			try
+			{
+				set.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
+			}
+			catch
+			{
+				set.Reset();
+			}
+			response.Close();
 		}
 
 		private void menuItem7_Click(object sender, EventArgs e)
@@ -625,15 +621,7 @@ namespace rasp
 				data.Reset();
                 if (!update(DateTime.Today.AddDays(day_count).ToString("dd.MM.yyyy")))
                     break;
-				try
-				{
-					data.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
-				}
-				catch
-				{
-					data.Reset();
-				}
-				response.Close();
+				my_read_response(data);
 				if (data.Tables.Count > 0)
 				{
 					
@@ -664,15 +652,7 @@ namespace rasp
 					data.Reset();
 					if (!update(DateTime.Today.AddDays(day_count).ToString("dd.MM.yyyy")))
 						break;
-					try
-					{
-						data.ReadXml(response.GetResponseStream(), XmlReadMode.Auto);
-					}
-					catch
-					{
-						data.Reset();
-					}
-					response.Close();
+					my_read_response(data);
 					if (data.Tables.Count > 0)
 					{
 						view.Table = data.Tables["poezda"];
