@@ -134,7 +134,7 @@ namespace rasp
 				key.SetValue("marshrut", "");
 				marshrut = "";
 			}
-			if (marshrut.ToString() != "")
+			if (marshrut != "")
 			{
 				my_read_file(0, true); 
 			}
@@ -148,8 +148,7 @@ namespace rasp
 		private void my_read_file (int day, bool first)
 		{			
 			label1.Text = marshrut;
-			DateTime day_today = DateTime.Today;
-			DateTime date = day_today.AddDays(day);
+			DateTime date = DateTime.Today.AddDays(day);
 			string data = date.ToString("dd.MM.yyyy");
 			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			if (!day.Equals(120))
@@ -185,7 +184,7 @@ namespace rasp
 				ds.ReadXml(path + "\\" + marshrut + "\\" + data + ".xml");   
 			}
 			
-			string[] filePaths = Directory.GetFiles(@""+path+"\\" + marshrut + "", "*.xml");
+			string[] filePaths = Directory.GetFiles(path + "\\" + marshrut, "*.xml");
 			for (int i = 0; i < filePaths.Length; i++ )
 			{
 					if (!filePaths[i].Contains("Общее") && !filePaths[i].Contains("ОБЩЕЕ"))
@@ -343,7 +342,7 @@ namespace rasp
 				range = key.GetValue("range").ToString();
 				label1.Text = marshrut;
 
-				if (marshrut.ToString() != "")
+				if (marshrut != "")
 				{
 					my_read_file(0, true);
 
