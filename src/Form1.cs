@@ -299,7 +299,7 @@ namespace rasp
 			}
 			else
 			{
-				touchList1.SelectedIndexChanged -= new SelectedIndexChangedEventHandler(touchList1_SelectedItemChanged_fav);
+				touchList1.SelectedIndexChanged -= new SelectedIndexChangedEventHandler(touchList1_SelectedIndexChanged_fav);
 				touchList1.SelectedItemPressed -= new EventHandler(touchList1_SelectedItemPressed_fav);
 				touchList1.EnterKeyPressed -= new EventHandler(touchList1_EnterKeyPressed_fav);
 
@@ -492,16 +492,16 @@ namespace rasp
 			//DOWN
 			//one marshrut
 			string par = this.Text.Replace("Rasp - ", "");
-            bool first;
+            bool updated;
 			if (par == "Общее")
 			{
-				first = update("");
+				updated = update("");
 			}
 			else
 			{
-                first = update(par);
+                updated = update(par);
 			}
-            if (!first)
+            if (!updated)
                 return;
 			touchList1.SelectedIndexChanged -= new SelectedIndexChangedEventHandler(touchList1_SelectedIndexChanged);
 			touchList1.SelectedItemPressed -= new EventHandler(touchList1_SelectedItemPressed);
@@ -536,19 +536,19 @@ namespace rasp
 			{
 				progressBar1.Visible = true;
 				progressBar1.Value = 50;
-				string st = marshrut.Remove(marshrut.IndexOf("- ") - 1, marshrut.Length - marshrut.IndexOf("- ") + 1);
-				string ds2 = marshrut.Substring(marshrut.LastIndexOf("- ") + 2);
-				marshrut = ds2 + " - " + st;
+				string st_otpravl = marshrut.Remove(marshrut.IndexOf("- ") - 1, marshrut.Length - marshrut.IndexOf("- ") + 1);
+				string st_naznach = marshrut.Substring(marshrut.LastIndexOf("- ") + 2);
+				marshrut = st_naznach + " - " + st_otpravl;
 				if (par == "Общее")
 				{
-					first = update("");
+					updated = update("");
 				}
 				else
 				{
-                    first = update(par);
+                    updated = update(par);
 				}
 				DataSet dataSet = new DataSet();
-                if (first)
+                if (updated)
                     my_read_response(dataSet);
                 if (dataSet.Tables.Count > 0)
                 {
@@ -564,7 +564,7 @@ namespace rasp
                 }
 				dataSet.Reset();
 
-				marshrut = st + " - " + ds2;
+				marshrut = st_otpravl + " - " + st_naznach;
 				progressBar1.Value = 100;
 				progressBar1.Visible = false;
 
@@ -643,9 +643,9 @@ namespace rasp
 			}
 			if (Convert.ToBoolean(obratno))
 			{
-				string st = marshrut.Remove(marshrut.IndexOf("- ") - 1, marshrut.Length - marshrut.IndexOf("- ") + 1);
-				string ds2 = marshrut.Substring(marshrut.LastIndexOf("- ") + 2);
-				marshrut = ds2 + " - " + st;
+				string st_otpravl = marshrut.Remove(marshrut.IndexOf("- ") - 1, marshrut.Length - marshrut.IndexOf("- ") + 1);
+				string st_naznach = marshrut.Substring(marshrut.LastIndexOf("- ") + 2);
+				marshrut = st_naznach + " - " + st_otpravl;
 				for (int day_count = 0; day_count <= 6; day_count++)
 				{
 					data.Reset();
@@ -667,7 +667,7 @@ namespace rasp
 					progressBar1.Value += base_progress;
 				}
 				//REVERT
-				marshrut = st + " - " + ds2;
+				marshrut = st_otpravl + " - " + st_naznach;
 			}
 			data.Reset();
 			progressBar1.Visible = false;
@@ -680,13 +680,13 @@ namespace rasp
 			touchList1.SelectedIndexChanged -= new SelectedIndexChangedEventHandler(touchList1_SelectedIndexChanged);
 			touchList1.SelectedItemPressed -= new EventHandler(touchList1_SelectedItemPressed);
 			touchList1.EnterKeyPressed -= new EventHandler(touchList1_EnterKeyPressed);
-			string st = marshrut.Remove(marshrut.IndexOf("- ") - 1, marshrut.Length - marshrut.IndexOf("- ") + 1);
-			string ds2 = marshrut.Substring(marshrut.LastIndexOf("- ") + 2);
-			marshrut = ds2 + " - " + st;
+			string st_otpravl = marshrut.Remove(marshrut.IndexOf("- ") - 1, marshrut.Length - marshrut.IndexOf("- ") + 1);
+			string st_naznach = marshrut.Substring(marshrut.LastIndexOf("- ") + 2);
+			marshrut = st_naznach + " - " + st_otpravl;
 			if (!this.Text.Equals("Rasp - Общее"))
 			{
-				int today = DateTime.ParseExact(this.Text.Replace("Rasp - ", ""), "dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture).Subtract(DateTime.Today).Days;
-				my_read_file(today, false);
+				int day = DateTime.ParseExact(this.Text.Replace("Rasp - ", ""), "dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture).Subtract(DateTime.Today).Days;
+				my_read_file(day, false);
 			}
 			else
 			{
@@ -709,12 +709,12 @@ namespace rasp
 			favo.ReadXml(path + @"\favorites.xml");
 			touchList1.ReloadData(AnimationDirection.Left, favo.Tables["favorites"]);
 			touchList1.SelectedIndex = 0;
-			touchList1.SelectedIndexChanged += new SelectedIndexChangedEventHandler(touchList1_SelectedItemChanged_fav);
+			touchList1.SelectedIndexChanged += new SelectedIndexChangedEventHandler(touchList1_SelectedIndexChanged_fav);
 			touchList1.SelectedItemPressed += new EventHandler(touchList1_SelectedItemPressed_fav);
 			touchList1.EnterKeyPressed += new EventHandler(touchList1_EnterKeyPressed_fav);
 		}
 
-		private void touchList1_SelectedItemChanged_fav(object sender, EventArgs e)
+		private void touchList1_SelectedIndexChanged_fav(object sender, EventArgs e)
 		{
 			my_select_fav();
 		}
@@ -731,7 +731,7 @@ namespace rasp
 		private void my_select_fav()
 		{
 			// Select FAV INDEX => MAIN
-			touchList1.SelectedIndexChanged -= new SelectedIndexChangedEventHandler(touchList1_SelectedItemChanged_fav);
+			touchList1.SelectedIndexChanged -= new SelectedIndexChangedEventHandler(touchList1_SelectedIndexChanged_fav);
 			touchList1.SelectedItemPressed -= new EventHandler(touchList1_SelectedItemPressed_fav);
 			touchList1.EnterKeyPressed -= new EventHandler(touchList1_EnterKeyPressed_fav);
 			marshrut = ((RowItemText)touchList1.Rows[touchList1.SelectedIndex].Items["marshrut"]).Text;
